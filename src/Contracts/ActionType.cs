@@ -1,0 +1,9 @@
+namespace VALNEVIK.Popeye.SDK.Contracts
+{
+    public enum ActionType
+    {
+        LinkOnly,
+        AttachAndLink,
+        AttachOnly
+    }
+}

@@ -1,0 +1,9 @@
+namespace VALNEVIK.Popeye.SDK
+{
+    public interface IPopeyeConfiguration
+    {
+        string ApiDeveloperKey { get; }
+
+        string ApiBaseUrl { get; }
+    }
+}
