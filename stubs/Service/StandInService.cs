@@ -245,19 +245,15 @@ namespace VALNEVIK.Popeye.Stubs.Service
         /// </summary>
         private bool AttachmentsAllowed(JsonNode attachments)
         {
-            foreach (var attachment in attachments as JsonArray ?? new JsonArray())
+            lock (_lock)
             {
-                string key = (string)attachment?["s3_key"];
-                string password = (string)attachment?["upload_password"];
-                lock (_lock)
+                return (attachments as JsonArray ?? new JsonArray()).All(attachment =>
                 {
-                    if (!string.IsNullOrEmpty(key) && !_uploadPasswords.Any(p => key.StartsWith(p.Key + "/") && p.Value == password))
-                    {
-                        return false;
-                    }
-                }
+                    string key = (string)attachment?["s3_key"];
+                    string password = (string)attachment?["upload_password"];
+                    return string.IsNullOrEmpty(key) || _uploadPasswords.Any(p => key.StartsWith(p.Key + "/") && p.Value == password);
+                });
             }
-            return true;
         }
 
         private static IResult Accepted(string requestId, string message, string uri)
