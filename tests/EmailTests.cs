@@ -48,6 +48,7 @@ namespace VALNEVIK.Popeye.SDK.Tests
             var response = await _service.Client.SendEmailAsync(request);
             var log = _service.Client.GetListOfSentEmails(company, Now(-1), Now(1));
 
+            Assert.Equal(SecurityProtocolType.Tls12, ServicePointManager.SecurityProtocol);
             Assert.False(string.IsNullOrEmpty(response.RequestId));
             var sent = Assert.Single(log.Details);
             Assert.Equal("Invoice 42", sent.Request.Subject);

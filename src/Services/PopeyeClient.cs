@@ -93,14 +93,16 @@ namespace VALNEVIK.Popeye.SDK.Services
                 SetupBaseUrlAndDevKey(httpClient);
 
                 var response = await httpClient.GetAsync(serachEndpoint);
-
-                AssertSuccessfulStatusCode(response);
-                string serializedResponseContent = await response.Content.ReadAsStringAsync();
-                var emailResponse = new SentEmailsLogResponse()
-                                        {
-                                            Details = JsonConvert.DeserializeObject<RequestDetails[]>(serializedResponseContent)
-                                        };
-                return emailResponse;
+                using (response)
+                {
+                    AssertSuccessfulStatusCode(response);
+                    string serializedResponseContent = await response.Content.ReadAsStringAsync();
+                    var emailResponse = new SentEmailsLogResponse()
+                                            {
+                                                Details = JsonConvert.DeserializeObject<RequestDetails[]>(serializedResponseContent)
+                                            };
+                    return emailResponse;
+                }
             }
         }
 
@@ -111,10 +113,13 @@ namespace VALNEVIK.Popeye.SDK.Services
                 string uploadEndpoint = $"upload/{companyFileGuid}";
                 SetupBaseUrlAndDevKey(httpClient);
                 HttpResponseMessage response = await httpClient.GetAsync(uploadEndpoint);
-                AssertSuccessfulStatusCode(response);
-                string serializedResponseContent = await response.Content.ReadAsStringAsync();
+                using (response)
+                {
+                    AssertSuccessfulStatusCode(response);
+                    string serializedResponseContent = await response.Content.ReadAsStringAsync();
 
-                return JsonConvert.DeserializeObject<UploadCredentialResponse>(serializedResponseContent);
+                    return JsonConvert.DeserializeObject<UploadCredentialResponse>(serializedResponseContent);
+                }
             }
         }
 
@@ -123,20 +128,22 @@ namespace VALNEVIK.Popeye.SDK.Services
         {
             {
                 ServicePointManager.Expect100Continue = true;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12 | SecurityProtocolType.Tls11
-                                                       | SecurityProtocolType.Tls;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                 using (var httpClient = new HttpClient())
                 {
                     SetupBaseUrlAndDevKey(httpClient);
 
                     var response = await httpClient.PostAsJsonAsync(endpoint, request);
-                    AssertSuccessfulStatusCode(response);
-                    string serializedResponseContent = await response.Content.ReadAsStringAsync();
+                    using (response)
+                    {
+                        AssertSuccessfulStatusCode(response);
+                        string serializedResponseContent = await response.Content.ReadAsStringAsync();
 
-                    var popeyeResponse = JsonConvert.DeserializeObject<PopeyeResponse>(serializedResponseContent);
-                    popeyeResponse.HttpStatus = HttpStatusCode.Accepted;
+                        var popeyeResponse = JsonConvert.DeserializeObject<PopeyeResponse>(serializedResponseContent);
+                        popeyeResponse.HttpStatus = response.StatusCode;
 
-                    return popeyeResponse;
+                        return popeyeResponse;
+                    }
                 }
             }
         }
