@@ -12,7 +12,7 @@ namespace VALNEVIK.Popeye.SDK.Services
 {
     public class PopeyeClient : IPopeyeClient
     {
-        private const string EmailsSerachFilter = "email/search?$filter=company eq '{0}' and date gt '{1}' and date lt '{2}'";
+        private const string EmailsSearchFilter = "email/search?$filter=company eq '{0}' and date gt '{1}' and date lt '{2}'";
 
         private readonly IPopeyeConfiguration _configuration;
 
@@ -54,13 +54,13 @@ namespace VALNEVIK.Popeye.SDK.Services
 
             using (var httpClient = new HttpClient())
             {
-                var serachEndpoint = string.Format(EmailsSerachFilter, companyFileGuid.Replace("'", "''"),
+                var searchEndpoint = string.Format(EmailsSearchFilter, companyFileGuid.Replace("'", "''"),
                                                    dateFrom.ToUniversalTime().ToString("o"),
                                                    dateTo.ToUniversalTime().ToString("o"));
 
                 SetupBaseUrlAndDevKey(httpClient);
 
-                var response = httpClient.GetAsync(serachEndpoint).Result;
+                var response = httpClient.GetAsync(searchEndpoint).Result;
                 using (response)
                 {
                     AssertSuccessfulStatusCode(response);
@@ -86,13 +86,13 @@ namespace VALNEVIK.Popeye.SDK.Services
 
             using (var httpClient = new HttpClient())
             {
-                var serachEndpoint = string.Format(EmailsSerachFilter, companyFileGuid.Replace("'", "''"),
+                var searchEndpoint = string.Format(EmailsSearchFilter, companyFileGuid.Replace("'", "''"),
                                                    dateFrom.ToUniversalTime().ToString("o"),
                                                    dateTo.ToUniversalTime().ToString("o"));
 
                 SetupBaseUrlAndDevKey(httpClient);
 
-                var response = await httpClient.GetAsync(serachEndpoint);
+                var response = await httpClient.GetAsync(searchEndpoint);
                 using (response)
                 {
                     AssertSuccessfulStatusCode(response);
