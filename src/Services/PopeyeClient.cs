@@ -126,24 +126,22 @@ namespace VALNEVIK.Popeye.SDK.Services
         private async Task<PopeyeResponse> SendRequestAsync<T>(T request, string endpoint)
             where T : class
         {
+            ServicePointManager.Expect100Continue = true;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+            using (var httpClient = new HttpClient())
             {
-                ServicePointManager.Expect100Continue = true;
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                using (var httpClient = new HttpClient())
+                SetupBaseUrlAndDevKey(httpClient);
+
+                var response = await httpClient.PostAsJsonAsync(endpoint, request);
+                using (response)
                 {
-                    SetupBaseUrlAndDevKey(httpClient);
+                    AssertSuccessfulStatusCode(response);
+                    string serializedResponseContent = await response.Content.ReadAsStringAsync();
 
-                    var response = await httpClient.PostAsJsonAsync(endpoint, request);
-                    using (response)
-                    {
-                        AssertSuccessfulStatusCode(response);
-                        string serializedResponseContent = await response.Content.ReadAsStringAsync();
+                    var popeyeResponse = JsonConvert.DeserializeObject<PopeyeResponse>(serializedResponseContent);
+                    popeyeResponse.HttpStatus = response.StatusCode;
 
-                        var popeyeResponse = JsonConvert.DeserializeObject<PopeyeResponse>(serializedResponseContent);
-                        popeyeResponse.HttpStatus = response.StatusCode;
-
-                        return popeyeResponse;
-                    }
+                    return popeyeResponse;
                 }
             }
         }
