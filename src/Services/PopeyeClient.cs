@@ -66,13 +66,12 @@ namespace VALNEVIK.Popeye.SDK.Services
                     AssertSuccessfulStatusCode(response);
 
                     string serializedResponseContent = response.Content.ReadAsStringAsync().Result;
-                    var emailResponse = new SentEmailsLogResponse()
-                                            {
-                                                Details =
-                                                    JsonConvert.DeserializeObject<RequestDetails[]>
-                                                    (serializedResponseContent)
-                                            };
-                    return emailResponse;
+                    return new SentEmailsLogResponse()
+                               {
+                                   Details =
+                                       JsonConvert.DeserializeObject<RequestDetails[]>
+                                       (serializedResponseContent)
+                               };
                 }
             }
         }
@@ -97,11 +96,10 @@ namespace VALNEVIK.Popeye.SDK.Services
                 {
                     AssertSuccessfulStatusCode(response);
                     string serializedResponseContent = await response.Content.ReadAsStringAsync();
-                    var emailResponse = new SentEmailsLogResponse()
-                                            {
-                                                Details = JsonConvert.DeserializeObject<RequestDetails[]>(serializedResponseContent)
-                                            };
-                    return emailResponse;
+                    return new SentEmailsLogResponse()
+                               {
+                                   Details = JsonConvert.DeserializeObject<RequestDetails[]>(serializedResponseContent)
+                               };
                 }
             }
         }
@@ -172,9 +170,7 @@ namespace VALNEVIK.Popeye.SDK.Services
 
                     string serializedResponseContent = response.Content.ReadAsStringAsync().Result;
 
-                    var invoiceReponse = JsonConvert.DeserializeObject<InvoiceResponse>(serializedResponseContent);
-
-                    return invoiceReponse;
+                    return JsonConvert.DeserializeObject<InvoiceResponse>(serializedResponseContent);
                 }
             }
         }
@@ -195,9 +191,7 @@ namespace VALNEVIK.Popeye.SDK.Services
 
                     string serializedResponseContent = response.Content.ReadAsStringAsync().Result;
 
-                    var payBillOnlineDataResponse = JsonConvert.DeserializeObject<PayBillOnlineDataResponse>(serializedResponseContent);
-
-                    return payBillOnlineDataResponse;
+                    return JsonConvert.DeserializeObject<PayBillOnlineDataResponse>(serializedResponseContent);
                 }
             }
         }
